@@ -734,7 +734,7 @@ public class GMScript: MonoBehaviour
             padeImage.color = new Color(0,0,0, a);
             yield return null;
         }
-        Camera.main.GetComponent<cameraRoationScript>().enabled = false;
+        Camera.main.GetComponent<rotationScript>().enabled = false;
         // Detaches children of CamPos2 before destroying the intro object, so they survive its
         // destruction.
         FindObjectOfType<playerr>().transform.Find("CamPos2").DetachChildren();

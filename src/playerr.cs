@@ -67,7 +67,7 @@ public class playerr : MonoBehaviour {
         anim.SetBool("run", true);
         isRuning = true;
         transform.Find("1").gameObject.SetActive(true);
-        Camera.main.GetComponent<cameraMoveScript>().enabled = false;
+        Camera.main.GetComponent<CameraMove>().enabled = false;
     }
 
     IEnumerator Plus()
@@ -134,7 +134,7 @@ public class playerr : MonoBehaviour {
 
                 x = true;
                 yield return new WaitForSeconds(2f);
-                Camera.main.GetComponent<cameraRoationScript>().enabled = false;
+                Camera.main.GetComponent<rotationScript>().enabled = false;
 
                 cmpos.DetachChildren();
 
