@@ -120,9 +120,18 @@ namespace Example
             return sb.ToString();
         }
 
+        /// <summary>Empty points and bare colliders are not seen.</summary>
+        static bool Visible(Transform t)
+        {
+            foreach (Component c in t.gameObject.components)
+                if (!(c is Transform || c is Collider || c is Rigidbody)) return true;
+            foreach (Transform child in t.children) if (child.gameObject.activeSelf && Visible(child)) return true;
+            return false;
+        }
+
         static void Show(Transform t, int depth, bool ui, StringBuilder sb)
         {
-            if (!t.gameObject.activeSelf) return;
+            if (!t.gameObject.activeSelf || !Visible(t)) return;
             sb.Append(' ', depth * 2).Append(t.name);
             if (!ui) sb.Append(' ').Append(t.position);
             foreach (Component c in t.gameObject.components)

@@ -109,7 +109,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (a.transform.root == b.transform.root || !Geometry.Overlap(a.Shape, b.Shape)) continue;
+                    if (Body(a) == Body(b) || !Geometry.Overlap(a.Shape, b.Shape)) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) began.Add((a, b));
                 }
@@ -119,6 +119,15 @@ namespace UnityEngine
                 Deliver(a, b);
                 Deliver(b, a);
             }
+        }
+
+        /// <summary>What a collider is part of: the nearest object at or above it with a
+        /// Rigidbody or an Animator, else its root. Parts of one body don't touch each other.</summary>
+        static Transform Body(Collider c)
+        {
+            Transform t = c.transform;
+            while (t.parent != null && t.gameObject.GetComponent<Rigidbody>() == null && t.gameObject.GetComponent<Animator>() == null) t = t.parent;
+            return t;
         }
 
         static void Deliver(Collider self, Collider other)
