@@ -292,7 +292,7 @@ namespace Example
         static void Truck()
         {
             GameObject truck = Obj("Truck", null, 20, 0, -20, "2ndCollider");
-            truck.AddComponent<Rigidbody>().mass = 100;
+            truck.AddComponent<Rigidbody>().mass = 200;
             BoxCollider box = truck.AddComponent<BoxCollider>();
             box.size = new Vector3(2.5f, 2.5f, 6);
             box.center = new Vector3(0, 1.25f, 0);

@@ -160,7 +160,7 @@ namespace UnityEngine
         }
 
         /// <summary>Each Rigidbody with wheel colliders below it rolls forward with their motor
-        /// torque, slows with their brake torque, and turns with its steered wheels.</summary>
+        /// torque against a drag of half its speed a second, slows with their brake torque, and turns with its steered wheels.</summary>
         static void Drive()
         {
             float dt = Time.deltaTime;
@@ -174,13 +174,13 @@ namespace UnityEngine
                 foreach (WheelCollider w in wheels)
                 {
                     torque += w.motorTorque;
-                    brake = Mathf.Max(brake, w.brakeTorque);
+                    brake += w.brakeTorque;
                     if (Mathf.Abs(w.steerAngle) > Mathf.Abs(steer)) steer = w.steerAngle;
                     front = Mathf.Max(front, w.transform.localPosition.z);
                     back = Mathf.Min(back, w.transform.localPosition.z);
                 }
-                float v = body.forwardSpeed + torque / body.mass * dt;
-                float stop = (brake / body.mass + 0.5f) * dt;
+                float v = body.forwardSpeed * (1 - 0.5f * dt) + torque / body.mass * dt;
+                float stop = brake / body.mass * dt;
                 v = Mathf.Abs(v) <= stop ? 0 : v - Mathf.Sign(v) * stop;
                 body.forwardSpeed = v;
                 float wheelbase = Mathf.Max(1, front - back);
