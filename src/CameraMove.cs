@@ -18,6 +18,7 @@ public class CameraMove : MonoBehaviour
     void OnEnable()
     {
         m_transform = GetComponent<Transform>();
+        InitializeMouseOrbit();
     }
 
     void LateUpdate()
