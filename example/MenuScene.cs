@@ -24,6 +24,7 @@ namespace Example
             ui.bundleID = "com.example.fightingflash.heros.superheros";
             ui.showRoomObj = showRoom;
             ui.cars = Many(5, i => Obj("Hero" + (i + 1), showRoom.transform));
+            foreach (GameObject hero in ui.cars) hero.AddComponent<SkinnedMeshRenderer>();
             ui.carPrice = new[] { 0, 500, 1000, 1500, 2000 };
 
             Transform canvas = Obj("Canvas").transform;
@@ -69,6 +70,7 @@ namespace Example
             ui.uiSprit = Sprite("ui");
             Button("Endless", levels, ui.Endless);
             ui.scrollBar = Obj("LevelScrollbar", levels).AddComponent<Scrollbar>();
+            // Stands for the scrollbar's drag event: only the example's drag command raises it.
             ui.scrollBar.onValueChanged.AddListener(v => ui.ScrollBarFunction());
             Button("ScrollNext", levels, () => ui.ScrollBar(1));
             Button("ScrollBack", levels, () => ui.ScrollBar(2));

@@ -637,6 +637,7 @@ public class UI_Script : MonoBehaviour
 
     public void CharactorSlelection(int btn)
     {
+        cars[currentSelectedCar].SetActive(false);
         switch (btn)
         {
             case 1:
@@ -657,6 +658,7 @@ public class UI_Script : MonoBehaviour
                 CarPrice();
                 break;
         }
+        cars[currentSelectedCar].SetActive(true);
     }
 
     //LevelSelction
