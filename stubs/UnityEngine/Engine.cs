@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         internal static bool building;
         internal static int pendingScene = -1;
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float due, repeat;
+            public double due, repeat;
         }
 
         public static IEnumerable<GameObject> Roots { get { return objects.FindAll(g => g.transform.parent == null); } }
@@ -62,12 +62,12 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (!Object.Alive(c.owner) || !c.owner.gameObject.activeInHierarchy) c.done = true;
-                else if (Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime) Step(c);
+                else if (Time.frameCount >= c.resumeFrame && Due(c.resumeTime)) Step(c);
             }
             coroutines.RemoveAll(c => c.done);
             foreach (Invocation i in invokes.ToArray())
             {
-                if (i.due > Time.time || !invokes.Contains(i)) continue;
+                if (!Due(i.due) || !invokes.Contains(i)) continue;
                 if (!Object.Alive(i.owner)) { invokes.Remove(i); continue; }
                 if (i.repeat < 0) invokes.Remove(i); else i.due += i.repeat;
                 Send(i.owner, i.method);
@@ -77,10 +77,13 @@ namespace UnityEngine
                     foreach (Component c in go.components.ToArray())
                         if (Object.Alive(c) && (!(c is Behaviour b) || b.enabled)) c.Tick();
             ForEachScript("LateUpdate");
-            foreach (KeyValuePair<Object, float> d in destroys.ToArray())
-                if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+            foreach (KeyValuePair<Object, double> d in destroys.ToArray())
+                if (Due(d.Value)) { destroys.Remove(d); DestroyNow(d.Key); }
             if (pendingScene >= 0) LoadScene(pendingScene);
         }
+
+        /// <summary>Whether a time is reached, allowing for the rounding of frame times.</summary>
+        static bool Due(double time) { return Time.now >= time - 1e-4; }
 
         static void RunStarts()
         {
@@ -116,7 +119,7 @@ namespace UnityEngine
             }
             catch (System.Exception e) { LogException(e); c.done = true; return; }
             c.resumeFrame = Time.frameCount + 1;
-            c.resumeTime = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+            c.resumeTime = c.routine.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
         }
 
         /// <summary>Calls a script's message (private ones too) if it has one; an exception is

@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
-        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.destroys.Add(new KeyValuePair<Object, double>(obj, Time.now + t)); }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -171,7 +171,7 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
-        internal float resumeTime;
+        internal double resumeTime;
         internal int resumeFrame;
         internal bool done;
     }
@@ -206,7 +206,7 @@ namespace UnityEngine
         public void Invoke(string method, float time) { InvokeRepeating(method, time, -1); }
         public void InvokeRepeating(string method, float time, float repeatRate)
         {
-            Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, due = Time.time + time, repeat = repeatRate });
+            Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, due = Time.now + time, repeat = repeatRate });
         }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == method); }
