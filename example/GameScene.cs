@@ -167,10 +167,6 @@ namespace Example
             p.AddComponent<vThirdPersonInput>();
             AttakingScript attack = p.AddComponent<AttakingScript>();
             p.AddComponent<vThirdPersonController>();
-            CapsuleCollider body = p.AddComponent<CapsuleCollider>();
-            body.radius = 0.4f;
-            body.height = 1.8f;
-            body.center = new Vector3(0, 0.9f, 0);
             p.AddComponent<Rigidbody>();
             Audio(p);
             attack.particalEffect = sparks;
@@ -185,7 +181,7 @@ namespace Example
             Obj("ExploPos", p.transform, 0, 1, 1);
             Obj("FLASH", p.transform).AddComponent<SkinnedMeshRenderer>();
             Obj("point1", p.transform, 0, 1.6f, 3).transform.localRotation = Quaternion.Euler(0, 180, 0);
-            Limbs(p.transform, "leftHand", "rightHand", "leftFoot", "rightFoot");
+            Body(p, "leftHand", "rightHand", "leftFoot", "rightFoot");
             return p;
         }
 
@@ -196,10 +192,6 @@ namespace Example
             anim.holdWhileTrue["Death"] = "Death";
             EnemyAI ai = e.AddComponent<EnemyAI>();
             e.AddComponent<NavMeshAgent>();
-            CapsuleCollider body = e.AddComponent<CapsuleCollider>();
-            body.radius = 0.4f;
-            body.height = 1.8f;
-            body.center = new Vector3(0, 0.9f, 0);
             Audio(e);
             ai.particleEffect = sparks;
             ai.punchClip = Clip("enemy punch");
@@ -211,16 +203,20 @@ namespace Example
             foreach (string part in new[] { "Head", "Body", "Arms", "Legs", "Feet" })
                 Obj(part, e.transform).AddComponent<SkinnedMeshRenderer>();
             Obj("RaycastPoint", e.transform, 0, 1, 0.5f);
-            Limbs(e.transform, "enemyLeftHand", "enemyRightHand", "enemyLeftFoot", "enemyRightFoot");
+            Body(e, "enemyLeftHand", "enemyRightHand", "enemyLeftFoot", "enemyRightFoot");
             return e;
         }
 
-        /// <summary>Hand and foot colliders reaching in front of the fighter.</summary>
-        static void Limbs(Transform fighter, params string[] tags)
+        /// <summary>The fighter's upright body, and hand and foot colliders reaching in front of it.</summary>
+        static void Body(GameObject fighter, params string[] tags)
         {
+            CapsuleCollider body = fighter.AddComponent<CapsuleCollider>();
+            body.radius = 0.4f;
+            body.height = 1.8f;
+            body.center = new Vector3(0, 0.9f, 0);
             for (int i = 0; i < 4; i++)
             {
-                GameObject limb = Obj(char.ToUpper(tags[i][0]) + tags[i].Substring(1), fighter, i % 2 == 0 ? -0.2f : 0.2f, i < 2 ? 1.3f : 0.5f, 0.6f, tags[i]);
+                GameObject limb = Obj(char.ToUpper(tags[i][0]) + tags[i].Substring(1), fighter.transform, i % 2 == 0 ? -0.2f : 0.2f, i < 2 ? 1.3f : 0.5f, 0.6f, tags[i]);
                 limb.AddComponent<SphereCollider>().radius = 0.35f;
             }
         }
