@@ -77,7 +77,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
         public static Camera main
         {
             get
@@ -93,10 +92,7 @@ namespace UnityEngine
         }
     }
 
-    public class Light : Behaviour
-    {
-        public float intensity = 1;
-    }
+    public class Light : Behaviour { }
 
     public class Renderer : Component
     {

@@ -317,7 +317,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { System.Console.WriteLine(message); }
-        public static void LogError(object message) { System.Console.WriteLine("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
@@ -367,7 +366,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static string GetString(string key) { return Values.TryGetValue(key, out string v) ? v : ""; }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
     }
 }
 
@@ -380,7 +378,6 @@ namespace UnityEngine.SceneManagement
             Engine.pendingScene = sceneBuildIndex;
             return new AsyncOperation { index = sceneBuildIndex };
         }
-        public static void LoadScene(int sceneBuildIndex) { Engine.pendingScene = sceneBuildIndex; }
     }
 }
 

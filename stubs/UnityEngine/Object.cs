@@ -30,8 +30,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject go = original as GameObject ?? ((Component)(object)original).gameObject;
-            return Engine.Clone(go, original, go.transform.position, go.transform.rotation);
+            Transform t = (original as GameObject ?? ((Component)(object)original).gameObject).transform;
+            return Instantiate(original, t.position, t.rotation);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -60,7 +60,6 @@ namespace UnityEngine
         [System.NonSerialized] internal List<Component> components = new List<Component>();
         [System.NonSerialized] Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -77,7 +76,6 @@ namespace UnityEngine
         {
             get { return active && !destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -105,7 +103,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInChildren<T>() { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : default(T); }
 
         public static GameObject Find(string name)
         {
@@ -134,7 +131,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -144,7 +140,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         /// <summary>Engine work of a built-in component, once a frame after the scripts' coroutines.</summary>
         internal virtual void Tick() { }
@@ -200,7 +195,6 @@ namespace UnityEngine
             Engine.Step(c);
             return c;
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == (object)this) c.done = true; }
 
         public void Invoke(string method, float time) { InvokeRepeating(method, time, -1); }
@@ -210,12 +204,9 @@ namespace UnityEngine
         }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == method); }
-        public bool IsInvoking(string method) { return Engine.invokes.Exists(i => i.owner == (object)this && i.method == method); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [System.NonSerialized] Transform _parent;
         [System.NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -238,10 +229,7 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -270,7 +258,6 @@ namespace UnityEngine
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
         }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Translate(Vector3 v) { position += rotation * v; }
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * p; }
 
@@ -286,8 +273,6 @@ namespace UnityEngine
             foreach (Component c in go.components) if (c is T t && !c.destroyed) found.Add(t);
             foreach (Transform child in children) child.Collect(found, includeInactive);
         }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field)]

@@ -9,22 +9,17 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Rigidbody : Component
     {
         public float mass = 1;
-        public bool isKinematic, useGravity;
         public Vector3 velocity;
         [System.NonSerialized] internal float forwardSpeed;
     }
@@ -154,7 +149,7 @@ namespace UnityEngine
                 Shape s = c.Shape;
                 if (Geometry.Contains(s, origin) || !Geometry.Ray(s, origin, direction, maxDistance, out float d) || d >= best) continue;
                 best = d;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = origin + direction.normalized * d };
+                hitInfo = new RaycastHit { collider = c, distance = d };
             }
             return hitInfo.collider != null;
         }
