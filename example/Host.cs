@@ -120,9 +120,10 @@ namespace Example
             return sb.ToString();
         }
 
-        /// <summary>Empty points and bare colliders are not seen.</summary>
+        /// <summary>Empty points and bare colliders are not seen; what was spawned is.</summary>
         static bool Visible(Transform t)
         {
+            if (t.name.EndsWith("(Clone)")) return true;
             foreach (Component c in t.gameObject.components)
                 if (!(c is Transform || c is Collider || c is Rigidbody)) return true;
             foreach (Transform child in t.children) if (child.gameObject.activeSelf && Visible(child)) return true;
@@ -142,6 +143,7 @@ namespace Example
                 else if (c is Scrollbar bar) sb.Append(" value ").Append(bar.value.ToString("0.00", CultureInfo.InvariantCulture));
                 else if (c is Button button) sb.Append(button.interactable ? " [button]" : " [button, locked]");
                 else if (c is Animator anim) sb.Append(" state ").Append(anim.currentState);
+                else if (c is Renderer r && r.material.mainTexture != null) sb.Append(" skin ").Append(r.material.mainTexture.name);
                 else if (c is AudioSource audio && audio.enabled && audio.clip != null && audio.loop && AudioListener.volume > 0) sb.Append(" playing ").Append(audio.clip.name);
                 if (c is Behaviour b && !b.enabled) sb.Append(' ').Append(c.GetType().Name).Append(" off");
             }
