@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void LoadScene(int index)
         {
             pendingScene = -1;
-            foreach (GameObject go in objects) MarkDestroyed(go);
+            MarkDestroyed(objects);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             sceneIndex = index;
             building = true;
@@ -192,9 +192,9 @@ namespace UnityEngine
             {
                 if (g.destroyed) return;
                 g.transform.SetParent(null, true);
-                MarkDestroyed(g);
                 List<GameObject> tree = new List<GameObject>();
                 AddTree(g.transform, tree, false);
+                MarkDestroyed(tree);
                 foreach (GameObject x in tree) objects.Remove(x);
             }
             else if (o is Component c)
@@ -206,10 +206,8 @@ namespace UnityEngine
             else if (o != null) o.destroyed = true;
         }
 
-        static void MarkDestroyed(GameObject g)
+        static void MarkDestroyed(List<GameObject> tree)
         {
-            List<GameObject> tree = new List<GameObject>();
-            AddTree(g.transform, tree, false);
             foreach (GameObject x in tree)
             {
                 x.destroyed = true;
