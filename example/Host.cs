@@ -58,7 +58,7 @@ namespace Example
             switch (w[0])
             {
                 case "": break;
-                case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "wait": Wait(Number(arg)); break;
                 case "click": Click(arg); break;
                 case "press": CF2Input.Press(Key(arg)); Frame(); break;
                 case "hold": CF2Input.Hold(Key(arg)); break;
