@@ -65,6 +65,9 @@ public class EnemyAI : MonoBehaviour {
 		// index from both enemy and enemyAnim, so those lists must stay parallel.
 		AttakingScript.instance.enemy.Add (this.gameObject);
 		AttakingScript.instance.startUpFunction ();
+		// The combined bar counts the newcomer too once it is up; before that its own Start counts.
+		if (EnemyHealthScript.instance != null)
+			EnemyHealthScript.instance.StartUpfunction ();
 
 		if (!GMScript.instance.endless) {
 			// The first character of the name selects a pair of textures: "1" uses 0-1, "2" uses

@@ -25,7 +25,7 @@ public class EnemyHealthScript : MonoBehaviour {
 
     void Update ( ) {
 		health = 0;
-		// Loops over enemies found at startup; a destroyed one makes enemyAI[i] fail unless
+		// Loops over enemies found by the last StartUpfunction; a destroyed one makes enemyAI[i] fail unless
 		// StartUpfunction is called again.
 		for (int i = 0; i < enemy.Length; i++) {
 			health += enemyAI[i].enemyHealth;

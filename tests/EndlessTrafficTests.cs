@@ -88,6 +88,8 @@ namespace Tests
                 Assert.Empty(Gm._enemy);
                 Frames(play, 9, () => Gm._enemy.Count > 0);
                 AssertWave(health);
+                play.Do("wait 0.1");
+                Assert.Equal(1, EnemyHealthScript.instance.enemyHealthImage.fillAmount, 3);
             }
         }
 

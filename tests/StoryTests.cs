@@ -175,6 +175,7 @@ namespace Tests
             Assert.True(area.gameObject.activeSelf);
             Assert.Null(Play.Find("Arrow"));
             Assert.Equal(2, Hero.enemy.Count);
+            Assert.Equal(1, EnemyHealthScript.instance.enemyHealthImage.fillAmount, 3);
 
             play.Do("wait 11");
             KnockOut(play, 3);
