@@ -283,7 +283,7 @@ public class AttakingScript : MonoBehaviour
         // Ignores hits while already in a hit or death state, so one blow cannot stack reactions,
         // and ignores all hits when the game is not running.
         if (!playerStateInfo.IsName("Death") && !playerStateInfo.IsName("Hit Reaction")
-       && !playerStateInfo.IsName("Receive Punch To The Face") && !playerStateInfo.IsName("Big Stomach Hit") && !playerStateInfo.IsName("Big Body Blow") && !playerStateInfo.IsName("Kick To The Groin") && !playerStateInfo.IsName("Death0") && !playerStateInfo.IsName("Kip UP") && GMScript.instance.isGame)
+       && !playerStateInfo.IsName("Receive Punch To The Face") && !playerStateInfo.IsName("Big Stomach Hit") && !playerStateInfo.IsName("Big Body Blow") && !playerStateInfo.IsName("Kick To The Groin") && !playerStateInfo.IsName("Death 0") && !playerStateInfo.IsName("Kip UP") && GMScript.instance.isGame)
         {
             
             if (col.collider.gameObject.tag == "enemyLeftHand" || col.collider.gameObject.tag == "enemyRightHand" || col.collider.gameObject.tag == "enemyLeftFoot" || col.collider.gameObject.tag == "enemyRightFoot")
@@ -482,9 +482,8 @@ public class AttakingScript : MonoBehaviour
         if (enemy.Count > 0)
         {
             int fatemIndex = 0;
-            // The starting minimum is enemy 0 even if dead, so a dead enemy 0 that is nearest
-            // stays selected; the death-state check below then does nothing.
-            minDistnace = Vector3.Distance(player.transform.position, enemy[0].transform.position);
+            // Starts from no minimum, so a dead enemy 0 is not selected over a living one.
+            minDistnace = Mathf.Infinity;
             for (int i=0; i<enemy.Count ; i++)
             {
                 if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistnace && !enemy[i].GetComponent<EnemyAI>().isDied)
@@ -524,7 +523,7 @@ public class AttakingScript : MonoBehaviour
                     {
                         newInde = fatemIndex + 1;
                     }
-                    minDistnace = Vector3.Distance(player.transform.position, enemy[newInde].transform.position);
+                    minDistnace = Mathf.Infinity;
                     for (int i = 0; i < enemy.Count; i++)
                     {
                         if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistnace && i != fatemIndex && !enemy[i].GetComponent<EnemyAI>().isDied)

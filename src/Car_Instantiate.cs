@@ -88,9 +88,9 @@ void Destory_Cars()
 
     void Genrate_Cars()
     {
-            // Skips the first 10 and last 30 checkpoints so that a car's path of up to 31 points
-            // forward stays in range.
-            for (int i = 10; i < checkPoints.Length - 30; i++)
+            // Skips the first 10 and last 31 checkpoints so that a car's path of up to 31 points
+            // forward, and the point after it that the path looks at, stays in range.
+            for (int i = 10; i < checkPoints.Length - 31; i++)
             {
                 // Cars spawn only on every fifth checkpoint, 50 to 120 units from the player (out
                 // of sight but within despawn range 150), once per checkpoint index and up to

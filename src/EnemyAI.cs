@@ -147,7 +147,7 @@ public class EnemyAI : MonoBehaviour {
 		// Chases only beyond 1.5 units, which matches attacking()'s range test, so the enemy stops
 		// where it can attack.
 		if (Vector3.Distance (player.transform.position, transform.position) > 1.5) {
-			if (stateinfo.IsName ("Idle") || stateinfo.IsName ("Walk")) {
+			if (stateinfo.IsName ("Idle") || stateinfo.IsName ("walk")) {
 						if (GMScript.instance.isGame) {
 							// The name prefix picks a fixed side offset around the player, so
 							// several enemies don't queue at the same spot.
@@ -232,7 +232,7 @@ public class EnemyAI : MonoBehaviour {
 							
 							anim.CrossFade ("Hit Reaction", 0.001f);
 							ParticleEffect (col.collider.gameObject);
-							HealthUpdate (kickPower);
+							HealthUpdate (punchPower);
 							SoundEffect (punchClip);
 							ImpactSound (enemyPunchImpactSound);
 							counter++;

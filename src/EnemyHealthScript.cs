@@ -12,9 +12,9 @@ public class EnemyHealthScript : MonoBehaviour {
     private float totalHealth;
 	public int enemies;
     /// <summary>
-    /// Fixed size of 10, so more than ten tagged enemies would overflow the array.
+    /// Sized by StartUpfunction to the enemies it finds.
     /// </summary>
-    EnemyAI [ ] enemyAI = new EnemyAI[10];
+    EnemyAI [ ] enemyAI;
 	void Awake(){
 		instance = this;
 	}
@@ -39,6 +39,7 @@ public class EnemyHealthScript : MonoBehaviour {
 	public void StartUpfunction(){
 		totalHealth = 0;
 		enemy = GameObject.FindGameObjectsWithTag ("enemy");
+		enemyAI = new EnemyAI[enemy.Length];
 		for (int i = 0; i < enemy.Length; i++) {
 			enemyAI[i] = enemy [i].GetComponent<EnemyAI> ();
 		}

@@ -81,6 +81,7 @@ public class GMScript: MonoBehaviour
 	public int currentNoOfenemyes;
 	private bool x;
 	private bool y;
+	private bool waitingForWave;
 	private int coin;
 
 	private bool oneTime1;
@@ -298,14 +299,14 @@ public class GMScript: MonoBehaviour
 
 		// Runs every frame until EnemyInstantiation sets oneTime, which happens once the wave
 		// reaches its size during a checkpoint scan.
-		if (endless && !oneTime) {
+		if (endless && !oneTime && !waitingForWave) {
 			StartCoroutine (EnemyInstantiation ());
 		}
 		// Wave cleared: clear the used-prefab and used-checkpoint lists and restart spawning after
 		// 3 s via gg.
 		if (oneTime && _enemy.Count < 1) {
 			oneTime = false;
-			endless = false;
+			waitingForWave = true;
 			a.Clear ();
 			b.Clear ();
 			Invoke ("gg", 3);
@@ -366,7 +367,7 @@ public class GMScript: MonoBehaviour
     }
 
 	void gg(){
-		endless = true;
+		waitingForWave = false;
 	}
 	/// <summary>
 	/// Each kill adds 10 coins; every 30 coins (after 3 kills) spawns a health pickup 5 units in

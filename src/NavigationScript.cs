@@ -70,8 +70,9 @@ public class NavigationScript : MonoBehaviour
     /// </summary>
     void checkNextPoint()
     {
-        // With an empty list the agent is never given a destination.
-        if (checkPoints.Count > 0)
+        // With an empty list the agent is never given a destination; while a new path is still
+        // being worked out, the old remainingDistance would count as another arrival.
+        if (checkPoints.Count > 0 && !agent.pathPending)
         {
             if (cpCounter == 0)
             {

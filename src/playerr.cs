@@ -24,6 +24,7 @@ public class playerr : MonoBehaviour {
     Transform cmpos;
 
     bool playing = false;
+    int cutIndex = -1;
 
     void Start () {
         anim = GetComponent<Animator>();
@@ -52,8 +53,10 @@ public class playerr : MonoBehaviour {
             playing = false;
         }
 
-        if (!playing)
+        // A waypoint's cut starts once when the index reaches it, not again every frame.
+        if (!playing && cutIndex != index)
         {
+            cutIndex = index;
             StartCoroutine(When_CameraChanges());
         }
     }

@@ -128,6 +128,18 @@ namespace Tests
         }
 
         [Fact]
+        public void DyingWhileTheNextWaveWaitsStillBanksTheCoins()
+        {
+            using Play play = Endless("Cash", 100);
+            foreach (EnemyAI enemy in Enemies()) { enemy.enemyHealth = 10; enemy.Enemydown(); }
+            play.Do("wait 3");
+            Assert.Empty(Gm._enemy);
+            Gm.levelFailed();
+            Assert.Equal(100 + int.Parse(Gm.txtCoin.text), PlayerPrefs.GetInt("Cash"));
+            Assert.True(Gm.txtCoin.text != "0");
+        }
+
+        [Fact]
         public void TheArrowShowsAFarWaveAndAWavePast110IsReplaced()
         {
             using Play play = Endless();
@@ -188,6 +200,18 @@ namespace Tests
             play.Do("wait 1");
             Assert.Equal("CP9 CP34 CP39 CP14 CP19 CP24 CP29 CP44 CP49 CP54 CP59", Spawns());
             Assert.DoesNotContain(Cars(), c => c.name == "SchoolBus(Clone)" && Spawn(c).position.y > 1);
+        }
+
+        [Fact]
+        public void ACarAtTheLastSpawnPointOfAPathWithNoJunctionStaysInRange()
+        {
+            using Play play = Load("Level1");
+            Play.Find("CP70").tag = Play.Find("CP71").tag = "Untagged";
+            Traffic.checkPoints = Traffic.checkPoints.Take(96).ToArray();
+            Traffic.playerCar.transform.position = new Vector3(-20, 0, -30);
+            Traffic.totalCars = 40;
+            Assert.DoesNotContain("Exception", play.Do("wait 1"));
+            Assert.All(Cars(), c => Assert.InRange(c.GetComponent<NavigationScript>().checkPoints.Count, 11, 31));
         }
 
         [Fact]

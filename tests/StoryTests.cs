@@ -163,6 +163,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCombinedBarSumsMoreThanTenEnemies()
+        {
+            using Play play = Game();
+            for (int i = 0; i < 10; i++) Object.Instantiate(Gm.enemyPrefab[4], new Vector3(i - 5, 0, 30), Quaternion.identity);
+            Assert.DoesNotContain("Exception", play.Do("wait 0.1"));
+            Assert.Equal(1, EnemyHealthScript.instance.enemyHealthImage.fillAmount, 3);
+            Play.Find("Enemy").GetComponent<EnemyAI>().enemyHealth = 45;
+            Assert.DoesNotContain("Exception", play.Do("wait 0.034"));
+            Assert.Equal(1045 / 1100f, EnemyHealthScript.instance.enemyHealthImage.fillAmount, 3);
+        }
+
+        [Fact]
         public void ClearingBothGroupsCompletesTheLevelAndUnlocksTheNext()
         {
             using Play play = Game("Cash", 50);
@@ -258,6 +270,17 @@ namespace Tests
             rotation.enabled = true;
             play.Do("wait 1.6");
             Assert.False(rotation.enabled);
+        }
+
+        [Fact]
+        public void AnIntroCutHoldsItsViewOnceTheCutBeforeItHasEnded()
+        {
+            using Play play = Level();
+            Transform cam = Camera.main.transform;
+            foreach (string spot in new[] { "CamSpot4", "CamSpot1" })
+                Until(play, () => cam.position == Play.Find(spot).transform.position, max: 1000);
+            play.Do("wait 2");
+            Assert.Equal(Play.Find("CamSpot1").transform.position, cam.position);
         }
 
         /// <summary>The angle a frame leaves between the camera's forward and where playerr's Update
