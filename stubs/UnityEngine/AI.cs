@@ -24,9 +24,9 @@ namespace UnityEngine.AI
             return true;
         }
         public Vector3 destination { get { return hasPath ? target : transform.position; } set { SetDestination(value); } }
-        /// <summary>Straight-line distance to the destination; 0 without a path.</summary>
         /// <summary>Paths are straight lines worked out at once, so none is ever pending.</summary>
         public bool pathPending { get { return false; } }
+        /// <summary>Straight-line distance to the destination; 0 without a path.</summary>
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0; } }
         public Vector3 velocity { get { return moving; } set { moving = value; } }
         public NavMeshPath path
