@@ -12,7 +12,7 @@ public class AttakingScript : MonoBehaviour
     private Animator anim;
     private GameObject player;
     private GameObject camera;
-    private GameObject CamePos;
+    private GameObject camPos;
     private AnimatorStateInfo playerStateInfo;
     private AnimatorStateInfo enemyStateInfo;
     public bool isPlayerReacting;
@@ -23,11 +23,11 @@ public class AttakingScript : MonoBehaviour
     public Image playerhealthImage;
     public float playerHealth, toatlHealth;
     public GameObject particalEffect;
-    private GameObject intantiatedEffect;
+    private GameObject instantiatedEffect;
     private vThirdPersonController controller;
     int index;
-    float minDistnace;
-    private AudioSource audioSource , playerImapactAudiosource;
+    float minDistance;
+    private AudioSource audioSource , playerImpactAudioSource;
     public AudioClip punchClip, kick1, enemyDown, deathSound, punchImpact, kickImpact ;
     [Header("Sound effect for kick and punch")]
     public AudioClip effectSound;
@@ -47,11 +47,11 @@ public class AttakingScript : MonoBehaviour
         startUpFunction();
         
         camera = FindObjectOfType<Camera>().gameObject;
-        CamePos = player.transform.Find("CamPos").gameObject;
+        camPos = player.transform.Find("CamPos").gameObject;
         playerStateInfo = anim.GetCurrentAnimatorStateInfo(0);
         controller = GetComponent<vThirdPersonController>();
         audioSource = GetComponent<AudioSource>();
-        playerImapactAudiosource = GameObject.Find("PlayerImpactAudioSource").GetComponent<AudioSource>();
+        playerImpactAudioSource = GameObject.Find("PlayerImpactAudioSource").GetComponent<AudioSource>();
         playerHealth = GMScript.instance.playerHealth;
         toatlHealth = playerHealth;
         playerhealthImage = GMScript.instance.playerHealthImage;
@@ -136,10 +136,6 @@ public class AttakingScript : MonoBehaviour
 
                     if (!enemyStateInfo.IsName("Kick To The Groin") && !enemyStateInfo.IsName("Big Body Blow") && !enemyStateInfo.IsName("wait") && !enemyStateInfo.IsName("Death"))
                     {
-                        Vector3 direction = enemy[i].transform.position - this.gameObject.transform.position;
-                        float angle = Vector3.Angle(direction, enemy[i].transform.position);
-
-
                         this.gameObject.transform.LookAt(enemy[i].transform);
                         break;
                     }
@@ -268,12 +264,12 @@ public class AttakingScript : MonoBehaviour
         }
     }
 
-    private void ll()
+    private void attachCameraToCamPos()
     {
 
-        camera.transform.SetParent(CamePos.transform, false);
-        camera.transform.position = CamePos.transform.position;
-        camera.transform.rotation = CamePos.transform.rotation;
+        camera.transform.SetParent(camPos.transform, false);
+        camera.transform.position = camPos.transform.position;
+        camera.transform.rotation = camPos.transform.rotation;
 
     }
     void OnCollisionEnter(Collision col)
@@ -324,16 +320,16 @@ public class AttakingScript : MonoBehaviour
                                 counter++;
                                 healthUpdate(5);
                                 soundEffect(punchClip);
-                                ImapactSound(punchImpact);
+                                ImpactSound(punchImpact);
                             }
                             else
                             {
                                 ParticleEffect(col.collider.gameObject);
-                                ImapactSound(punchImpact);
+                                ImpactSound(punchImpact);
                                 playerDown();
                                 
                                 soundEffect(punchClip);
-                                ImapactSound(punchImpact);
+                                ImpactSound(punchImpact);
                             }
                         }
 
@@ -353,16 +349,16 @@ public class AttakingScript : MonoBehaviour
                                     counter++;
                                     healthUpdate(10);
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
                                 else
                                 {
                                     ParticleEffect(col.collider.gameObject);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                     playerDown();
                                     
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
 
 
@@ -383,17 +379,17 @@ public class AttakingScript : MonoBehaviour
                                     counter++;
                                     healthUpdate(5);
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
 
                                 else
                                 {
                                     ParticleEffect(col.collider.gameObject);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                     playerDown();
                                   
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
 
 
@@ -414,16 +410,16 @@ public class AttakingScript : MonoBehaviour
                                     counter++;
                                     healthUpdate(10);
                                     soundEffect(punchClip);
-                                    ImapactSound(punchImpact);
+                                    ImpactSound(punchImpact);
                                 }
                                 else
                                 {
                                     ParticleEffect(col.collider.gameObject);
-                                    ImapactSound(punchImpact);
+                                    ImpactSound(punchImpact);
                                     playerDown();
                                    
                                     soundEffect(punchClip);
-                                    ImapactSound(punchImpact);
+                                    ImpactSound(punchImpact);
                                 }
 
 
@@ -443,16 +439,16 @@ public class AttakingScript : MonoBehaviour
                                     counter++;
                                     healthUpdate(5);
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
                                 else
                                 {
                                     ParticleEffect(col.collider.gameObject);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                     playerDown();
                                     
                                     soundEffect(kick1);
-                                    ImapactSound(kickImpact);
+                                    ImpactSound(kickImpact);
                                 }
 
                             }
@@ -483,13 +479,13 @@ public class AttakingScript : MonoBehaviour
         {
             int fatemIndex = 0;
             // Starts from no minimum, so a dead enemy 0 is not selected over a living one.
-            minDistnace = Mathf.Infinity;
+            minDistance = Mathf.Infinity;
             for (int i=0; i<enemy.Count ; i++)
             {
-                if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistnace && !enemy[i].GetComponent<EnemyAI>().isDied)
+                if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistance && !enemy[i].GetComponent<EnemyAI>().isDied)
                 {
                     fatemIndex = i;
-                    minDistnace = Vector3.Distance(enemy[i].transform.position, player.transform.position);
+                    minDistance = Vector3.Distance(enemy[i].transform.position, player.transform.position);
                 }
             }
             AnimatorStateInfo enemyStateInfo = enemyAnim[fatemIndex].GetCurrentAnimatorStateInfo(0);
@@ -512,34 +508,34 @@ public class AttakingScript : MonoBehaviour
                 }
                 else
                 {
-                    int newInde = 0;
+                    int newIndex = 0;
                     // Starting candidate wraps to index 0 after the last enemy, so it differs from
                     // fatemIndex whenever there are two or more enemies.
                     if (fatemIndex == enemy.Count - 1)
                     {
-                        newInde = 0;
+                        newIndex = 0;
                     }
                     else if (fatemIndex < enemy.Count - 1)
                     {
-                        newInde = fatemIndex + 1;
+                        newIndex = fatemIndex + 1;
                     }
-                    minDistnace = Mathf.Infinity;
+                    minDistance = Mathf.Infinity;
                     for (int i = 0; i < enemy.Count; i++)
                     {
-                        if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistnace && i != fatemIndex && !enemy[i].GetComponent<EnemyAI>().isDied)
+                        if (Vector3.Distance(enemy[i].transform.position, player.transform.position) < minDistance && i != fatemIndex && !enemy[i].GetComponent<EnemyAI>().isDied)
                         {
-                            newInde = i;
-                            minDistnace = Vector3.Distance(enemy[i].transform.position, player.transform.position);
+                            newIndex = i;
+                            minDistance = Vector3.Distance(enemy[i].transform.position, player.transform.position);
                         }
                     }
 
-                    if (Vector3.Distance(enemy[newInde].transform.position, transform.position) < 3f)
+                    if (Vector3.Distance(enemy[newIndex].transform.position, transform.position) < 3f)
                     {
-                        transform.LookAt(enemy[newInde].transform);
+                        transform.LookAt(enemy[newIndex].transform);
 
-                        if (Vector3.Distance(enemy[newInde].transform.position, transform.position) > 1f)
+                        if (Vector3.Distance(enemy[newIndex].transform.position, transform.position) > 1f)
                         {
-                            transform.position = Vector3.Lerp(transform.position, enemy[newInde].transform.position, 0.2f);
+                            transform.position = Vector3.Lerp(transform.position, enemy[newIndex].transform.position, 0.2f);
                         }
                     }
                 }
@@ -560,7 +556,7 @@ public class AttakingScript : MonoBehaviour
             anim.SetBool("Death", true);
             // Level failure is delayed 2 seconds so the death animation can play; enemy AI is
             // disabled at once so enemies stop attacking.
-            Invoke("g", 2);
+            Invoke("failLevel", 2);
             foreach (GameObject i in enemy)
             {
 
@@ -583,7 +579,7 @@ public class AttakingScript : MonoBehaviour
                 break;
         }
     }
-    void g()
+    void failLevel()
     {
         GMScript.instance.levelFailed();
     }
@@ -596,17 +592,17 @@ public class AttakingScript : MonoBehaviour
     }
     private void ParticleEffect(GameObject col)
     {
-        intantiatedEffect = Instantiate(particalEffect, col.gameObject.transform.position, col.gameObject.transform.rotation);
-        Destroy(intantiatedEffect, 1f);
+        instantiatedEffect = Instantiate(particalEffect, col.gameObject.transform.position, col.gameObject.transform.rotation);
+        Destroy(instantiatedEffect, 1f);
     }
     void soundEffect(AudioClip clip)
     {
         audioSource.clip = clip;
         audioSource.Play();
     }
-    void ImapactSound(AudioClip clip)
+    void ImpactSound(AudioClip clip)
     {
-        playerImapactAudiosource.clip = clip;
-        playerImapactAudiosource.Play();
+        playerImpactAudioSource.clip = clip;
+        playerImpactAudioSource.Play();
     }
 }
