@@ -34,7 +34,7 @@ public class GMScript: MonoBehaviour
 	private EnemyAI enemy;
 	private AttakingScript player;
 
-	private bool oneTime;
+	private bool waveFull;
 	public bool isLevelComplete;
 
 	public int noOfEnemy;
@@ -51,12 +51,12 @@ public class GMScript: MonoBehaviour
 	public Text txtCoin;
 	public Text txtTime;
 	public int time;
-	private int mint;
-	private int sec;
+	private int minutes;
+	private int seconds;
 
 	public List<GameObject> _enemy = new List<GameObject>();
 	public List<int>a = new List<int> ();
-	List<int>b = new List<int> ();
+	List<int>usedCheckPoints = new List<int> ();
 
 	public Text levelScoreTxt;
 	public Text timeBounesTxt;
@@ -76,15 +76,15 @@ public class GMScript: MonoBehaviour
 	public GameObject[] enemyPrefab;
 	public Texture[] enemyTextures;
 	public GameObject _player;
-	private int numberOfEnemy;
+	private int waveSize;
 	public int noOfDies;
 	public int currentNoOfenemyes;
-	private bool x;
-	private bool y;
+	private bool farArrowShown;
+	private bool waveDropped;
 	private bool waitingForWave;
 	private int coin;
 
-	private bool oneTime1;
+	private bool victoryStarted;
 	public GameObject healthObj;
 	public AudioClip healthObjInstansiationSound;
 	public AudioClip healthGainSound;
@@ -108,7 +108,7 @@ public class GMScript: MonoBehaviour
 
     //Intro panel variable
     [Header("Introduction Panel")]
-    bool t;
+    bool textTyped;
     public GameObject flashTxt_Gameobject;
     public GameObject spidermanTxt_Gameobject;
 
@@ -128,7 +128,7 @@ public class GMScript: MonoBehaviour
     public AudioClip nextBtnSound;
     public AudioClip skipBtnSound;
     
-    bool effect;
+    bool victoryView;
 
 
 
@@ -150,7 +150,7 @@ public class GMScript: MonoBehaviour
 			enemy = GameObject.FindGameObjectWithTag ("enemy").GetComponent<EnemyAI> ();
 			player = GameObject.FindGameObjectWithTag ("Player").GetComponent<AttakingScript> ();
 			levelObj = GameObject.FindGameObjectWithTag ("LevelName");
-			InvokeRepeating ("time_Fucntion", 0, 1);
+			InvokeRepeating ("time_Function", 0, 1);
 			GameObject.Find ("Car_Instantiate_Script").GetComponent<Car_Instantiate> ().playerCar = player.gameObject;
 			// The index into txtures comes straight from PlayerPrefs, so it must stay below
 			// txtures.Length.
@@ -199,17 +199,17 @@ public class GMScript: MonoBehaviour
 			endless = true;
 			InvokeRepeating ("EndlessTimeFunction", 0, 1);
 
-			bool yes=false;
-			int random=0;
+			bool found=false;
+			int spawnPoint=0;
 			// Retries random checkpoints until one lies below y = 3; if no checkpoint qualifies
 			// this loop never ends and Start hangs.
-			while (!yes) {
-				random = Random.Range (0, Car_Instantiate.instance.checkPoints.Length);
-				if (Car_Instantiate.instance.checkPoints [random].position.y < 3) {
-					yes = true;
+			while (!found) {
+				spawnPoint = Random.Range (0, Car_Instantiate.instance.checkPoints.Length);
+				if (Car_Instantiate.instance.checkPoints [spawnPoint].position.y < 3) {
+					found = true;
 				}
 			}
-			_player = Instantiate (playerPrefab, Car_Instantiate.instance.checkPoints [random].position, Car_Instantiate.instance.checkPoints [random].rotation)as GameObject;
+			_player = Instantiate (playerPrefab, Car_Instantiate.instance.checkPoints [spawnPoint].position, Car_Instantiate.instance.checkPoints [spawnPoint].rotation);
 			Car_Instantiate.instance.playerCar = _player;
 			_player.gameObject.transform.Find ("FLASH").GetComponent<SkinnedMeshRenderer> ().material.mainTexture = txtures [PlayerPrefs.GetInt ("currentSelectedCar")];
 			switch (PlayerPrefs.GetInt ("currentSelectedCar")) {
@@ -267,21 +267,21 @@ public class GMScript: MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (effect) {
+		if (victoryView) {
 			// Moves the camera 7% of the way to point1 each frame, so it eases toward the victory
 			// view rather than snapping.
 			Camera.main.transform.position = Vector3.Lerp (Camera.main.transform.position, AttakingScript.instance.transform.Find ("point1").position, 0.07f);
 			Camera.main.transform.rotation = Quaternion.Lerp (Camera.main.transform.rotation, AttakingScript.instance.transform.Find ("point1").rotation, 0.07f);
 		}
 
-		// oneTime1 makes this fire once; isGame is cleared at once so the countdown cannot fail
-		// the level during the 3 s delay.
-		if (noOfDiedEnemy == noOfEnemy && !oneTime1 && !endless && isGame) {
+		// victoryStarted makes this fire once; isGame is cleared at once so the countdown cannot
+		// fail the level during the 3 s delay.
+		if (noOfDiedEnemy == noOfEnemy && !victoryStarted && !endless && isGame) {
 			AttakingScript.instance.GetComponent<Animator> ().CrossFade ("victory", 0.1f);
 			vThirdPersonCamera.instance.enabled = false;
-			effect = true;
+			victoryView = true;
 			Invoke ("levelComplete",3);
-			oneTime1 = true;
+			victoryStarted = true;
 			isGame = false;
 		}
 		 
@@ -290,56 +290,56 @@ public class GMScript: MonoBehaviour
 		if (!oneTimeCall && noOfDiedEnemy == firstTimeEnemies && !endless && firstTimeEnemies>0) {
 			arrow.SetActive (true);
 			oneTimeCall = true;
-			GameObject chekpoint = levelObj.transform.GetChild (0).gameObject;
+			GameObject checkPoint = levelObj.transform.GetChild (0).gameObject;
 			CheckPointScript.instance.toActive= levelObj.transform.GetChild (0).gameObject;	
-			CheckPointScript.instance.target = chekpoint.transform.GetChild (0).gameObject;	
+			CheckPointScript.instance.target = checkPoint.transform.GetChild (0).gameObject;	
 			CheckPointScript.instance.player = player.gameObject;
-			arrowScript.instance.target = chekpoint.transform.GetChild (0);
+			arrowScript.instance.target = checkPoint.transform.GetChild (0);
 		}
 
-		// Runs every frame until EnemyInstantiation sets oneTime, which happens once the wave
+		// Runs every frame until EnemyInstantiation sets waveFull, which happens once the wave
 		// reaches its size during a checkpoint scan.
-		if (endless && !oneTime && !waitingForWave) {
+		if (endless && !waveFull && !waitingForWave) {
 			StartCoroutine (EnemyInstantiation ());
 		}
 		// Wave cleared: clear the used-prefab and used-checkpoint lists and restart spawning after
-		// 3 s via gg.
-		if (oneTime && _enemy.Count < 1) {
-			oneTime = false;
+		// 3 s via startNextWave.
+		if (waveFull && _enemy.Count < 1) {
+			waveFull = false;
 			waitingForWave = true;
 			a.Clear ();
-			b.Clear ();
-			Invoke ("gg", 3);
+			usedCheckPoints.Clear ();
+			Invoke ("startNextWave", 3);
 
 		}
 
 		// Show the arrow toward an enemy 50 to 100 units away and hide it again once any enemy is
 		// within 20.
-		if (!x) {
+		if (!farArrowShown) {
 			foreach (GameObject item in _enemy) {
 				if (Vector3.Distance (_player.transform.position, item.transform.position) > 50 
-					&& Vector3.Distance (_player.transform.position, item.transform.position) < 100 && !x) {
+					&& Vector3.Distance (_player.transform.position, item.transform.position) < 100 && !farArrowShown) {
 					arrow.SetActive (true);
 					arrowScript.instance.playerTransform = _player;
 					arrowScript.instance.target = item.transform;
-					x = true;
+					farArrowShown = true;
 
 				}
 				 
 			}
 		} else {
 			foreach (GameObject item in _enemy) {
-				if (Vector3.Distance (_player.transform.position, item.transform.position) < 20 && x) {
+				if (Vector3.Distance (_player.transform.position, item.transform.position) < 20 && farArrowShown) {
 					arrow.SetActive (false);
-					x = false;
+					farArrowShown = false;
 				}
 			}
 		}
 		// An enemy beyond 110 units removes the whole wave from this list and from
-		// AttakingScript's enemy and animator lists, then respawns; y blocks a repeat until the
-		// next spawn pass.
+		// AttakingScript's enemy and animator lists, then respawns; waveDropped blocks a repeat
+		// until the next spawn pass.
 		for(int i=0;i< _enemy.Count;i++){
-			if (Vector3.Distance (_player.transform.position, _enemy[i].transform.position) > 110 && !y) {
+			if (Vector3.Distance (_player.transform.position, _enemy[i].transform.position) > 110 && !waveDropped) {
 				arrow.SetActive (false);
 				for (int j = 0; j < _enemy.Count; j++) {					
 					int num = AttakingScript.instance.enemy.IndexOf (_enemy[j]);
@@ -351,10 +351,10 @@ public class GMScript: MonoBehaviour
 				}
 				_enemy.Clear ();
 				a.Clear ();
-				b.Clear ();
-				oneTime = false;
+				usedCheckPoints.Clear ();
+				waveFull = false;
 				endless = true;
-				y = true;
+				waveDropped = true;
 				break;
 			}
 		}
@@ -366,7 +366,7 @@ public class GMScript: MonoBehaviour
         
     }
 
-	void gg(){
+	void startNextWave(){
 		waitingForWave = false;
 	}
 	/// <summary>
@@ -385,61 +385,61 @@ public class GMScript: MonoBehaviour
 
 	IEnumerator EnemyInstantiation(){
 		// The upper bound is exclusive, so waves have 1 to 4 enemies.
-		numberOfEnemy = Random.Range (1, 5);
+		waveSize = Random.Range (1, 5);
 
 		for (int i = 0; i < Car_Instantiate.instance.checkPoints.Length; i++) {
-			if (_enemy.Count < numberOfEnemy) {
+			if (_enemy.Count < waveSize) {
 				// Only checkpoints 20 to 30 units from the player are used, so enemies spawn out
 				// of reach but nearby.
 				if (Vector3.Distance (_player.transform.position, Car_Instantiate.instance.checkPoints [i].transform.position) > 20
 				    && Vector3.Distance (_player.transform.position, Car_Instantiate.instance.checkPoints [i].transform.position) < 30) {
-					int ran = Random.Range (0, enemyPrefab.Length);
-					// a and b stop a wave from repeating a prefab or a checkpoint; a wave can
-					// therefore hold no more enemies than there are prefabs.
-					if (!a.Contains (ran) &&!b.Contains (i)) {
-						GameObject _enmy = Instantiate (enemyPrefab [ran], Car_Instantiate.instance.checkPoints [i].position, Car_Instantiate.instance.checkPoints [i].rotation)as GameObject;
+					int prefabIndex = Random.Range (0, enemyPrefab.Length);
+					// a and usedCheckPoints stop a wave from repeating a prefab or a checkpoint; a
+					// wave can therefore hold no more enemies than there are prefabs.
+					if (!a.Contains (prefabIndex) &&!usedCheckPoints.Contains (i)) {
+						GameObject newEnemy = Instantiate (enemyPrefab [prefabIndex], Car_Instantiate.instance.checkPoints [i].position, Car_Instantiate.instance.checkPoints [i].rotation);
 
-						_enemy.Add (_enmy);
-						a.Add (ran);
-						b.Add (i);
+						_enemy.Add (newEnemy);
+						a.Add (prefabIndex);
+						usedCheckPoints.Add (i);
 						// Prefab name prefixes pick texture pairs: "1" uses 0–1, "2" uses 2–3, "3"
 						// uses 4–5 (Range upper bound exclusive).
-						if (_enmy.name.StartsWith ("1")) {
-							int ra = Random.Range (0, 2);
+						if (newEnemy.name.StartsWith ("1")) {
+							int textureIndex = Random.Range (0, 2);
 							// Assumes the first five children each carry a SkinnedMeshRenderer.
 							for (int j = 0; j < 5; j++) {
-								_enmy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [ra];
+								newEnemy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [textureIndex];
 							}
-						} else if (_enmy.name.StartsWith ("2")) {
-							int ra1 = Random.Range (2, 4);
+						} else if (newEnemy.name.StartsWith ("2")) {
+							int textureIndex = Random.Range (2, 4);
 							for (int j = 0; j < 5; j++) {
-								_enmy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [ra1];
+								newEnemy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [textureIndex];
 							}
-						} else if (_enmy.name.StartsWith ("3")) {
-							int ra2 = Random.Range (4, 6);
+						} else if (newEnemy.name.StartsWith ("3")) {
+							int textureIndex = Random.Range (4, 6);
 							for (int j = 0; j < 5; j++) {
-								_enmy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [ra2];
+								newEnemy.transform.GetChild (j).GetComponent<SkinnedMeshRenderer> ().material.mainTexture = enemyTextures [textureIndex];
 							}
 						}
 						// Extra health grows with elapsed endless seconds, e.g. at time 200 an
 						// enemy gets +100.
 						if (time >= 0 && time < 120) {
-							_enmy.GetComponent<EnemyAI> ().enemyHealth += 50;
+							newEnemy.GetComponent<EnemyAI> ().enemyHealth += 50;
 						} else if (time >= 120 && time < 360) {
-							_enmy.GetComponent<EnemyAI> ().enemyHealth += 100;
+							newEnemy.GetComponent<EnemyAI> ().enemyHealth += 100;
 						} else if (time >= 360 && time < 480) {
-							_enmy.GetComponent<EnemyAI> ().enemyHealth += 200;
+							newEnemy.GetComponent<EnemyAI> ().enemyHealth += 200;
 						} else {
-							_enmy.GetComponent<EnemyAI> ().enemyHealth += 300;
+							newEnemy.GetComponent<EnemyAI> ().enemyHealth += 300;
 						}
 					}
 
 				} 
 			} else {
-				oneTime = true; 		 
+				waveFull = true; 		 
 			}
 		}
-		y = false;
+		waveDropped = false;
 		yield return null;
 	}
 
@@ -568,10 +568,10 @@ public class GMScript: MonoBehaviour
 	/// Called once a second; the clock still redraws while paused, but only counts down while
 	/// isGame is true.
 	/// </summary>
-	void time_Fucntion(){		
-		mint = time / 60;
-		sec = time % 60;
-		txtTime.text = string.Format ("{0:00}:{1:00}", mint, sec);
+	void time_Function(){		
+		minutes = time / 60;
+		seconds = time % 60;
+		txtTime.text = string.Format ("{0:00}:{1:00}", minutes, seconds);
 		if (isGame) {
 			time--;
 			// levelFailed checks isGame, so reaching zero fails the level once.
@@ -582,9 +582,9 @@ public class GMScript: MonoBehaviour
 
 	}
 	void EndlessTimeFunction(){		
-		mint = time / 60;
-		sec = time % 60;
-		txtTime.text = string.Format ("{0:00}:{1:00}", mint, sec);
+		minutes = time / 60;
+		seconds = time % 60;
+		txtTime.text = string.Format ("{0:00}:{1:00}", minutes, seconds);
 		if (isGame) {
 			time ++;
 		}
@@ -602,9 +602,9 @@ public class GMScript: MonoBehaviour
 		levelScoreTxt.text = Level_ManagerFightingGame.instance.levelScore.ToString ();
 		// Time bonus is 3 points per remaining second, e.g. 40 s left gives 120.
 		timeBounesTxt.text = (time * 3).ToString ();
-		int toatlScore = Level_ManagerFightingGame.instance.levelScore + (time * 3);
-		totalScoreTxt.text = toatlScore.ToString ();
-		PlayerPrefs.SetInt ("Cash", PlayerPrefs.GetInt ("Cash") + toatlScore);
+		int totalScore = Level_ManagerFightingGame.instance.levelScore + (time * 3);
+		totalScoreTxt.text = totalScore.ToString ();
+		PlayerPrefs.SetInt ("Cash", PlayerPrefs.GetInt ("Cash") + totalScore);
 		if (PlayerPrefs.GetInt ("showRatePanel")%2==0 && PlayerPrefs.GetString("rate")!="yes") {
 			gamePlayPanel.SetActive (false);
 			RateUsPanel.SetActive (true);
@@ -619,7 +619,7 @@ public class GMScript: MonoBehaviour
 			isadshow = false;
 		}
 		vThirdPersonCamera.instance.enabled = false;
-		effect = false;
+		victoryView = false;
 	}
 	public void levelFailed(){
 		if (isGame) {
@@ -696,7 +696,7 @@ public class GMScript: MonoBehaviour
             case 1:
                 Ui_Sound_Function(skipBtnSound);
                 IntroductionPanel.SetActive(false);
-                StartCoroutine(PadeEffect());
+                StartCoroutine(FadeEffect());
                 break;
             case 2:
                 nextBtnCounter++;
@@ -727,7 +727,7 @@ public class GMScript: MonoBehaviour
     /// Fades to black over about one second, swaps the intro camera for the third-person camera,
     /// fades back, then starts Teleport.
     /// </summary>
-    IEnumerator PadeEffect()
+    IEnumerator FadeEffect()
     {
         padeImage.gameObject.SetActive(true);
         for (float a = 0; a <= 1; a += Time.deltaTime)
@@ -752,19 +752,19 @@ public class GMScript: MonoBehaviour
             yield return null;
         }
         StartCoroutine(Teleport());
-        padeImage.gameObject.SetActive(false); ;
+        padeImage.gameObject.SetActive(false);
         yield return null;
     }
     IEnumerator MainText()
     {
-    while (!t) {
+    while (!textTyped) {
         yield return new WaitForSeconds(0.1f);
         mainTxt.text = mainString.Substring(0,stringIndex);
         stringIndex++;
             // Stops once the whole string is shown; Substring with stringIndex past Length would
             // throw.
             if (stringIndex > mainString.Length) {
-                t = true;
+                textTyped = true;
             }
         }   
     }
@@ -779,13 +779,13 @@ public class GMScript: MonoBehaviour
         AttakingScript.instance.GetComponent<Invector.CharacterController.vThirdPersonInput>().enabled = false;
 
         Vector3 pos = new Vector3(AttakingScript.instance.transform.position.x, AttakingScript.instance.transform.position.y ,AttakingScript.instance.transform.position.z);
-        Vector3 playernewPos = new Vector3(AttakingScript.instance.transform.position.x, AttakingScript.instance.transform.position.y+1 ,AttakingScript.instance.transform.position.z);
+        Vector3 playerNewPos = new Vector3(AttakingScript.instance.transform.position.x, AttakingScript.instance.transform.position.y+1 ,AttakingScript.instance.transform.position.z);
         GameObject particle = Instantiate(particalEffect_Teleport, pos, Quaternion.identity);
 
         yield return new WaitForSeconds(2f);
         particle.transform.GetChild(0).gameObject.SetActive(true);
         yield return new WaitForSeconds(2f);
-        AttakingScript.instance.gameObject.transform.position = playernewPos;
+        AttakingScript.instance.gameObject.transform.position = playerNewPos;
         AttakingScript.instance.gameObject.SetActive(true);
 
         yield return new WaitForSeconds(0.3f);
