@@ -15,7 +15,7 @@ public class EnemyAI : MonoBehaviour {
 	private Animator playerAnim;
 	private GameObject player;
 	private Transform raycastPoint;
-	private AnimatorStateInfo stateinfo,playerStateInfo;
+	private AnimatorStateInfo stateInfo,playerStateInfo;
 	public bool reaction;
 	private int counter;
 	private float totalHealth;
@@ -26,13 +26,13 @@ public class EnemyAI : MonoBehaviour {
 	private AudioSource audioSource;
 	public AudioClip punchClip, kick1,enemyDown;
 	public AudioClip deathSound;
-	private AudioSource enemyImapactAudiosource;
+	private AudioSource enemyImpactAudioSource;
 	[Header("Impact sounds")]
 	public AudioClip enemyPunchImpactSound, enemykickImpactSound;
 	private int punchPower;
 	private int kickPower;
 	private NavMeshPath path;
-	private GameObject[] petrollingPoints;
+	private GameObject[] patrolPoints;
 	private int point;
 	private bool started;
 	void Awake(){
@@ -41,7 +41,7 @@ public class EnemyAI : MonoBehaviour {
 	void Start () {
 		// Needs at least one object tagged "PetrollingPoints"; with none, Random.Range(0, 0)
 		// returns 0 and indexing the empty array throws.
-		petrollingPoints=GameObject.FindGameObjectsWithTag("PetrollingPoints");
+		patrolPoints=GameObject.FindGameObjectsWithTag("PetrollingPoints");
 		enemyHealthImage = GMScript.instance.enemyHealthImage;
 		// Fires every 3 seconds from 3 seconds after start; attacking() checks its own
 		// preconditions, so the calls are harmless while patrolling.
@@ -54,7 +54,7 @@ public class EnemyAI : MonoBehaviour {
 		raycastPoint = transform.Find ("RaycastPoint");
 		agent.updateRotation = true;
 		audioSource = GetComponent<AudioSource> ();
-		enemyImapactAudiosource = GameObject.Find ("EnemyImpactAudioSource").GetComponent<AudioSource> ();
+		enemyImpactAudioSource = GameObject.Find ("EnemyImpactAudioSource").GetComponent<AudioSource> ();
 		punchPower = GMScript.instance.playerPunchPower;
 		kickPower = GMScript.instance.playerKickPower;
 		// Starting health is kept as the divisor for the health bar, so a value of 0 would make
@@ -93,8 +93,8 @@ public class EnemyAI : MonoBehaviour {
 
 		// Patrolling only happens before the fight starts and never in endless mode.
 		if (!GMScript.instance.isStarted && !GMScript.instance.endless) {
-			point = Random.Range (0, petrollingPoints.Length);
-			agent.SetDestination (petrollingPoints[point].transform.position);
+			point = Random.Range (0, patrolPoints.Length);
+			agent.SetDestination (patrolPoints[point].transform.position);
 			anim.SetBool("walk2",true);
 			agent.speed=1.5f;
 		}
@@ -103,12 +103,12 @@ public class EnemyAI : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (!GMScript.instance.isStarted && !GMScript.instance.endless) {
-			Petrolling();
+			Patrol();
 		}
 		else{
-			stateinfo = anim.GetCurrentAnimatorStateInfo(0);
+			stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 			// Leaving a hit or fall state back into a neutral state unlocks movement again.
-			if(stateinfo.IsName("Idle") || stateinfo.IsName("walk") || stateinfo.IsName("Standing Up")){
+			if(stateInfo.IsName("Idle") || stateInfo.IsName("walk") || stateInfo.IsName("Standing Up")){
 				reaction = false;
 			}
 			if(!reaction){
@@ -116,8 +116,8 @@ public class EnemyAI : MonoBehaviour {
 			}
 			// While a heavy hit, wait or death state plays, the enemy is locked and its path is
 			// cleared so it doesn't slide while animating.
-			if(stateinfo.IsName("Kick To The Groin") || stateinfo.IsName("Kick To The Groin") || stateinfo.IsName("Big Body Blow")
-			   || stateinfo.IsName("wait") || stateinfo.IsName("Death")){
+			if(stateInfo.IsName("Kick To The Groin") || stateInfo.IsName("Kick To The Groin") || stateInfo.IsName("Big Body Blow")
+			   || stateInfo.IsName("wait") || stateInfo.IsName("Death")){
 				reaction=true;
 				agent.ResetPath();
 			}
@@ -128,12 +128,12 @@ public class EnemyAI : MonoBehaviour {
 				anim.SetBool ("walk", true);
 		}
 	}
-	private void Petrolling(){
+	private void Patrol(){
 		// When within 1 unit of the current point, pick another at random; it can be the same
 		// point again.
 		if(agent.remainingDistance<1){
-			point = Random.Range(0,petrollingPoints.Length);
-			agent.SetDestination(petrollingPoints[point].transform.position);
+			point = Random.Range(0,patrolPoints.Length);
+			agent.SetDestination(patrolPoints[point].transform.position);
 		}
 	}
 	private void Movement(){
@@ -147,7 +147,7 @@ public class EnemyAI : MonoBehaviour {
 		// Chases only beyond 1.5 units, which matches attacking()'s range test, so the enemy stops
 		// where it can attack.
 		if (Vector3.Distance (player.transform.position, transform.position) > 1.5) {
-			if (stateinfo.IsName ("Idle") || stateinfo.IsName ("walk")) {
+			if (stateInfo.IsName ("Idle") || stateInfo.IsName ("walk")) {
 						if (GMScript.instance.isGame) {
 							// The name prefix picks a fixed side offset around the player, so
 							// several enemies don't queue at the same spot.
@@ -165,8 +165,8 @@ public class EnemyAI : MonoBehaviour {
 	}
 	void attacking(){
 		// Attacks only in range, during play, and when not in any hit, fall or death state.
-		if (GMScript.instance.isStarted && Vector3.Distance (transform.position, player.transform.position) < 1.5f && reaction == false && GMScript.instance.isGame && !stateinfo.IsName ("Receive Punch To The Face") && !stateinfo.IsName ("Hit Reaction") && !stateinfo.IsName ("Kick To The Groin") && !stateinfo.IsName ("Big Body Blow")
-		    && !stateinfo.IsName ("wait") && !stateinfo.IsName ("Standing Up") && !stateinfo.IsName ("Death")) {
+		if (GMScript.instance.isStarted && Vector3.Distance (transform.position, player.transform.position) < 1.5f && reaction == false && GMScript.instance.isGame && !stateInfo.IsName ("Receive Punch To The Face") && !stateInfo.IsName ("Hit Reaction") && !stateInfo.IsName ("Kick To The Groin") && !stateInfo.IsName ("Big Body Blow")
+		    && !stateInfo.IsName ("wait") && !stateInfo.IsName ("Standing Up") && !stateInfo.IsName ("Death")) {
 			// Five equally likely attacks, 0 to 4. Punches first step half a unit closer if the
 			// player is farther than their reach.
 			int randomAttack = Random.Range (0, 5);
@@ -215,10 +215,10 @@ public class EnemyAI : MonoBehaviour {
 		if(col.collider.gameObject.name=="1"||col.collider.gameObject.name=="Enemy1"||col.collider.gameObject.name=="2"){
 			agent.Stop();
 		}
-		stateinfo = anim.GetCurrentAnimatorStateInfo(0);
+		stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 		// Hits are ignored while the enemy is already down, getting up or dead, so it can't be
 		// juggled.
-		if (!stateinfo.IsName ("Kick To The Groin")  && !stateinfo.IsName ("Big Body Blow") && !stateinfo.IsName ("Standing Up") && !stateinfo.IsName ("Death") && !stateinfo.IsName ("wait")) {
+		if (!stateInfo.IsName ("Kick To The Groin")  && !stateInfo.IsName ("Big Body Blow") && !stateInfo.IsName ("Standing Up") && !stateInfo.IsName ("Death") && !stateInfo.IsName ("wait")) {
 			if (col.collider.gameObject.tag == "leftHand" || col.collider.gameObject.tag == "rightHand" || col.collider.gameObject.tag == "leftFoot" || col.collider.gameObject.tag == "rightFoot") {
 				reaction = true;
 				// Shows the health from before this hit is applied.
@@ -366,8 +366,8 @@ public class EnemyAI : MonoBehaviour {
 		audioSource.Play ();
 	}
 	void ImpactSound(AudioClip clip){
-		enemyImapactAudiosource.clip = clip;
-		enemyImapactAudiosource.Play ();
+		enemyImpactAudioSource.clip = clip;
+		enemyImpactAudioSource.Play ();
 	}
 	public void Destory(){
 		gameObject.SetActive (false);
