@@ -13,15 +13,15 @@ public class playerr : MonoBehaviour {
 
     Animator anim;
     NavMeshAgent agent;
-    bool isRuning;
+    bool isRunning;
     public int index;
     public float speed;
-    bool onetime;
+    bool advancing;
     public Transform[] camPos;
     public Transform[] playerPos;
-    bool x;
+    bool cameraLooksAtPlayer;
     bool y;
-    Transform cmpos;
+    Transform followCamPos;
 
     bool playing = false;
     int cutIndex = -1;
@@ -31,18 +31,18 @@ public class playerr : MonoBehaviour {
         agent = GetComponent<NavMeshAgent>();
 
         // Direct child only; the follow view parents the camera here.
-        cmpos = transform.Find("CamPos2");
+        followCamPos = transform.Find("CamPos2");
 
-        StartCoroutine(Startrun());
-        x = true;
+        StartCoroutine(StartRun());
+        cameraLooksAtPlayer = true;
     }
 
     void Update () {
-        // Started every frame; the onetime flag in Plus lets only one waypoint advance through per
-        // second.
-        StartCoroutine(Plus());
+        // Started every frame; the advancing flag in NextWaypoint lets only one waypoint advance
+        // through per second.
+        StartCoroutine(NextWaypoint());
 
-        if (x)
+        if (cameraLooksAtPlayer)
         {
             Camera.main.transform.LookAt(transform);
         }
@@ -62,36 +62,36 @@ public class playerr : MonoBehaviour {
     }
 
     /// <summary>
-    /// isRuning gates waypoint advance in Plus.
+    /// isRunning gates waypoint advance in NextWaypoint.
     /// </summary>
-    IEnumerator Startrun()
+    IEnumerator StartRun()
     {
         yield return new WaitForSeconds(3);
         anim.SetBool("run", true);
-        isRuning = true;
+        isRunning = true;
         transform.Find("1").gameObject.SetActive(true);
         Camera.main.GetComponent<CameraMove>().enabled = false;
     }
 
-    IEnumerator Plus()
+    IEnumerator NextWaypoint()
     {
         // Advances once within 5 units of the current target, wrapping to 0 past the last
         // waypoint.
-        if (isRuning == true && agent.remainingDistance < 5f && onetime == false)
+        if (isRunning == true && agent.remainingDistance < 5f && advancing == false)
         {
-            onetime = true;
+            advancing = true;
             index++;
             if (index >= path1.Length) index = 0;
             agent.SetDestination(path1[index].transform.position);
             yield return new WaitForSeconds(1f);
-            onetime = false;
+            advancing = false;
         }
     }
 
     /// <summary>
     /// Fades to black over about one second, then back, stepped by frame time.
     /// </summary>
-    IEnumerator PadeEffect()
+    IEnumerator FadeEffect()
     {
         GMScript.instance.padeImage.gameObject.SetActive(true);
         for (float i = 0; i <= 1; i += Time.deltaTime)
@@ -115,10 +115,10 @@ public class playerr : MonoBehaviour {
         if(isFollow == true)
         {
             // Parenting keeps the camera with the character; fixed cuts detach it first.
-            Camera.main.transform.SetParent(cmpos, false);
+            Camera.main.transform.SetParent(followCamPos, false);
 
-            Camera.main.transform.position = cmpos.position;
-            Camera.main.transform.rotation = cmpos.rotation;
+            Camera.main.transform.position = followCamPos.position;
+            Camera.main.transform.rotation = followCamPos.rotation;
         
         }
         else
@@ -135,11 +135,11 @@ public class playerr : MonoBehaviour {
             case 1:
                 playing = true;
 
-                x = true;
+                cameraLooksAtPlayer = true;
                 yield return new WaitForSeconds(2f);
                 Camera.main.GetComponent<rotationScript>().enabled = false;
 
-                cmpos.DetachChildren();
+                followCamPos.DetachChildren();
 
                 Change_CameraPosition(camPos[0], false);
 
@@ -156,8 +156,8 @@ public class playerr : MonoBehaviour {
 
             case 4:
 
-                cmpos.DetachChildren();
-                x = false;
+                followCamPos.DetachChildren();
+                cameraLooksAtPlayer = false;
                 
 
                 Change_CameraPosition(camPos[1], false);
@@ -170,7 +170,7 @@ public class playerr : MonoBehaviour {
                 break;
             case 9:
 
-                cmpos.DetachChildren();
+                followCamPos.DetachChildren();
                 Change_CameraPosition(camPos[2], false);
 
                 yield return new WaitForSeconds(5f);
@@ -179,14 +179,14 @@ public class playerr : MonoBehaviour {
                 break;
             case 18:
 
-                x = true;
-                cmpos.DetachChildren();
+                cameraLooksAtPlayer = true;
+                followCamPos.DetachChildren();
                 Change_CameraPosition(camPos[3], false);
 
                 yield return new WaitForSeconds(5f);
 
                 Change_CameraPosition(null, true);
-                x = false;
+                cameraLooksAtPlayer = false;
                 break;
 
             default:
