@@ -13,7 +13,7 @@ public class playerExplosion : MonoBehaviour
     Rigidbody rbody;
     public int speed;
     // Use this for initialization
-    bool x;
+    bool isMoving;
     bool dirctionalMove;
     Vector3 velocity;
     NavMeshPath path;
@@ -28,13 +28,13 @@ public class playerExplosion : MonoBehaviour
     IEnumerator ExplosionEffect()
     {
         yield return new WaitForSeconds(0.2f);
-        x = true;
+        isMoving = true;
         GMScript.instance.Ui_Sound_Function(GMScript.instance.explosionAudio1);
     }
     // Update is called once per frame
     void Update()
     {
-        if (x == true)
+        if (isMoving == true)
         {
             transform.Translate(Vector3.forward * speed * Time.deltaTime);
         }
@@ -44,17 +44,17 @@ public class playerExplosion : MonoBehaviour
         if (col.gameObject.tag == "enemy")
         {
             Animator animator = col.gameObject.GetComponent<Animator>();
-            EnemyAI e_AI = col.gameObject.GetComponent<EnemyAI>();
+            EnemyAI enemyAI = col.gameObject.GetComponent<EnemyAI>();
 
             // An enemy already reacting ignores the projectile, and the projectile flies on
             // instead of being destroyed.
-            if (e_AI.reaction == true)
+            if (enemyAI.reaction == true)
                 return;
 
-            e_AI.reaction = true;
+            enemyAI.reaction = true;
 
-            GameObject g = Instantiate(GMScript.instance.explo2, transform.position, Quaternion.identity);
-            Destroy(g, 1f);
+            GameObject explosion = Instantiate(GMScript.instance.explo2, transform.position, Quaternion.identity);
+            Destroy(explosion, 1f);
             NavMeshAgent agent = col.gameObject.GetComponent<NavMeshAgent>();
             // The agent's velocity and path are stored before being cleared, but nothing shown
             // reads them again.
@@ -63,16 +63,15 @@ public class playerExplosion : MonoBehaviour
             agent.velocity = Vector3.zero;
             agent.ResetPath();
             animator.CrossFade("Big Body Blow", 0.001f);
-            EnemyAI e = col.gameObject.GetComponent<EnemyAI>();
             // Damage is applied before the health check below, so a hit that drops health under 5
             // knocks the enemy down in the same trigger.
-            e.HealthUpdate(10);
-            GMScript.instance.Ui_Sound_Function(e.enemyPunchImpactSound);
+            enemyAI.HealthUpdate(10);
+            GMScript.instance.Ui_Sound_Function(enemyAI.enemyPunchImpactSound);
             // Destroy takes effect at the end of the frame, so the rest of this method still runs.
             Destroy(this.gameObject);
-            if (e.enemyHealth < 5)
+            if (enemyAI.enemyHealth < 5)
             {
-                e.Enemydown();
+                enemyAI.Enemydown();
             }
         }
     }
