@@ -32,22 +32,22 @@ public class Dot_Truck_Controller : MonoBehaviour {
 		// Get the required inputs from the user
 		float motor = maxMotorTorque * ControlFreak2.CF2Input.GetAxis("Vertical");
 		float steering = maxSteeringAngle * ControlFreak2.CF2Input.GetAxis("Horizontal");
-		float breaks = Mathf.Abs(ControlFreak2.CF2Input.GetAxis("Jump"));
+		float brakes = Mathf.Abs(ControlFreak2.CF2Input.GetAxis("Jump"));
 
 		// Abs lets either axis direction brake; tiny values count as released.
-		if (breaks > 0.001)
+		if (brakes > 0.001)
 		{
 
-			Debug.Log(breaks);
+			Debug.Log(brakes);
 
 			// Any press brakes at the full motor torque limit, and drive torque is dropped so
 			// braking and driving never combine.
-			breaks = maxMotorTorque;
+			brakes = maxMotorTorque;
 			motor = 0.0f;
 		}
 		else
 		{
-			breaks = 0.0f;
+			brakes = 0.0f;
 		}
 
 		foreach (var wheelPair in truck_Infos) 
@@ -68,8 +68,8 @@ public class Dot_Truck_Controller : MonoBehaviour {
 			}
 
 			// Every axle brakes, not only driven or steered ones; zero releases them each frame.
-			wheelPair.leftWheel.brakeTorque = breaks;
-			wheelPair.rightWheel.brakeTorque = breaks;
+			wheelPair.leftWheel.brakeTorque = brakes;
+			wheelPair.rightWheel.brakeTorque = brakes;
 
 
 			VisualizeWheel(wheelPair);

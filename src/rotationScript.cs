@@ -14,6 +14,6 @@ public class rotationScript : MonoBehaviour
     void Update()
     {
         // speed is degrees per second about the local up axis.
-        transform.Rotate(Vector3.up * Time.deltaTime * (float)speed);
+        transform.Rotate(Vector3.up * Time.deltaTime * speed);
     }
 }
