@@ -17,7 +17,7 @@ public class Car_Instantiate : MonoBehaviour
     bool firstCarGenerated;
     NavigationScript navScript;
     bool navigationTrueFalse;
-    int j ;
+    int carCount ;
     private void Awake()
     {
         instance = this;
@@ -35,8 +35,8 @@ public class Car_Instantiate : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Destory_Cars();
-        Genrate_Cars();
+        Destroy_Cars();
+        Generate_Cars();
         remove_Car_Index();
 
 
@@ -59,7 +59,7 @@ public class Car_Instantiate : MonoBehaviour
     }
 
 
-void Destory_Cars()
+void Destroy_Cars()
     {
         if (Instantiated_Cars.Count > 0)
         {
@@ -70,9 +70,9 @@ void Destory_Cars()
                     if (Vector3.Distance(playerCar.transform.position, Instantiated_Cars[i].transform.position) >= 150f)
                     {
                         Destroy(Instantiated_Cars[i]);
-                        // j counts live cars; it is decremented on Destroy, while the null entry
-                        // is removed from the list on a later frame.
-                        j--;
+                        // carCount counts live cars; it is decremented on Destroy, while the null
+                        // entry is removed from the list on a later frame.
+                        carCount--;
                     }
                 }
                 else
@@ -86,7 +86,7 @@ void Destory_Cars()
 
    
 
-    void Genrate_Cars()
+    void Generate_Cars()
     {
             // Skips the first 10 and last 31 checkpoints so that a car's path of up to 31 points
             // forward, and the point after it that the path looks at, stays in range.
@@ -95,13 +95,13 @@ void Destory_Cars()
                 // Cars spawn only on every fifth checkpoint, 50 to 120 units from the player (out
                 // of sight but within despawn range 150), once per checkpoint index and up to
                 // totalCars at once.
-                if (i % 5 == 0 && Vector3.Distance(playerCar.transform.position, checkPoints[i].transform.position) > 50f && Vector3.Distance(playerCar.transform.position, checkPoints[i].transform.position) < 120f && j < totalCars && !Car_Generated_At_Index.Contains(i) && j < totalCars)
+                if (i % 5 == 0 && Vector3.Distance(playerCar.transform.position, checkPoints[i].transform.position) > 50f && Vector3.Distance(playerCar.transform.position, checkPoints[i].transform.position) < 120f && carCount < totalCars && !Car_Generated_At_Index.Contains(i) && carCount < totalCars)
                 {
 
-                    int rid_of_lastObstacle = Random.Range(0, Car.Length);
+                    int carIndex = Random.Range(0, Car.Length);
                     
 
-                    if (Car[rid_of_lastObstacle].name == "SchoolBus" && checkPoints[i].position.y>1)
+                    if (Car[carIndex].name == "SchoolBus" && checkPoints[i].position.y>1)
                     {
                         // Break, not continue, ends this frame's whole scan, so spawning resumes
                         // on a later frame with a new random pick.
@@ -111,13 +111,13 @@ void Destory_Cars()
                 {
                     break;
                 }
-                GameObject _spawnableobstacle = Instantiate(Car[rid_of_lastObstacle], checkPoints[i].position, checkPoints[i].rotation);
+                GameObject spawnedCar = Instantiate(Car[carIndex], checkPoints[i].position, checkPoints[i].rotation);
                     
-                    _spawnableobstacle.transform.position = new Vector3(_spawnableobstacle.transform.position.x, checkPoints[i].transform.position.y+2f, _spawnableobstacle.transform.position.z);
-                    Instantiated_Cars.Add(_spawnableobstacle);
+                    spawnedCar.transform.position = new Vector3(spawnedCar.transform.position.x, checkPoints[i].transform.position.y+2f, spawnedCar.transform.position.z);
+                    Instantiated_Cars.Add(spawnedCar);
                     Car_Generated_At_Index.Add(i);
-                    j = j + 1;
-                    navScript = _spawnableobstacle.GetComponent<NavigationScript>();
+                    carCount = carCount + 1;
+                    navScript = spawnedCar.GetComponent<NavigationScript>();
                     int k = i;
                     if (k + 30 < checkPoints.Length)
                     {
