@@ -88,15 +88,15 @@ public class UI_Script : MonoBehaviour
     /// is clamped to 1.
     /// </summary>
     private float step = 0.125f;
-    private bool ButtonClicked;
+    private bool isScrolling;
     /// <summary>
-    /// Target scrollbar value that Update eases toward while ButtonClicked is set.
+    /// Target scrollbar value that Update eases toward while isScrolling is set.
     /// </summary>
-    private float k;
+    private float scrollTarget;
     /// <summary>
     /// Seconds spent easing; the easing stops after 3 seconds.
     /// </summary>
-    private float x;
+    private float scrollTime;
     private bool oneTime = false;
 
     // Use this for initialization
@@ -152,24 +152,24 @@ public class UI_Script : MonoBehaviour
         // Runs every frame whether or not the selection panel is open; the selected character may
         // be inactive.
         cars[currentSelectedCar].transform.Rotate(Vector3.up * Time.deltaTime * 5);
-        if (x >= 3)
+        if (scrollTime >= 3)
         {
-            ButtonClicked = false;
-            x = 0;
+            isScrolling = false;
+            scrollTime = 0;
         }
-        if (ButtonClicked)
+        if (isScrolling)
         {
-            // Lerp by 0.1 each frame closes 10% of the remaining gap, so the bar approaches k
-            // without landing exactly on it, which is why a time limit ends the motion.
-            scrollBar.value = Mathf.Lerp(scrollBar.value, k, 0.1f);
-            x += Time.deltaTime;
+            // Lerp by 0.1 each frame closes 10% of the remaining gap, so the bar approaches
+            // scrollTarget without landing exactly on it, which is why a time limit ends the motion.
+            scrollBar.value = Mathf.Lerp(scrollBar.value, scrollTarget, 0.1f);
+            scrollTime += Time.deltaTime;
         }
     }
 
     public void ScrollBarFunction()
     {
         // Manual dragging cancels the automatic scroll so the two don't fight.
-        ButtonClicked = false;
+        isScrolling = false;
     }
 
     /// <summary>
@@ -359,8 +359,8 @@ public class UI_Script : MonoBehaviour
                     scrollBar.value = 0;
                     // Only the first opening scrolls to the highest unlocked level; later openings
                     // keep the scroll where it was.
-                    k = Mathf.Clamp(scrollBar.value + step * currentLevel, 0f, 1f);
-                    ButtonClicked = true;
+                    scrollTarget = Mathf.Clamp(scrollBar.value + step * currentLevel, 0f, 1f);
+                    isScrolling = true;
                     oneTime = true;
                 }
 
@@ -669,13 +669,13 @@ public class UI_Script : MonoBehaviour
         switch (btn)
         {
             case 1:
-                k = Mathf.Clamp(scrollBar.value + step, 0f, 1f);
-                ButtonClicked = true;
+                scrollTarget = Mathf.Clamp(scrollBar.value + step, 0f, 1f);
+                isScrolling = true;
                 break;
 
             case 2:
-                k = Mathf.Clamp(scrollBar.value - step, 0f, 1f);
-                ButtonClicked = true;
+                scrollTarget = Mathf.Clamp(scrollBar.value - step, 0f, 1f);
+                isScrolling = true;
                 break;
         }
     }
