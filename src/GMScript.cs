@@ -353,7 +353,6 @@ public class GMScript: MonoBehaviour
 				a.Clear ();
 				usedCheckPoints.Clear ();
 				waveFull = false;
-				endless = true;
 				waveDropped = true;
 				break;
 			}
